@@ -1,0 +1,23 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Gender.
+    /// </summary>
+    public enum Gender
+    {
+        /// <summary>
+        /// unknown
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// male
+        /// </summary>
+        Male,
+
+        /// <summary>
+        /// female
+        /// </summary>
+        Female
+    }
+}
