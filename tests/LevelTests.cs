@@ -30,6 +30,15 @@ public class LevelTests
 
     string[] QuestTexts () => new[] { quests.nameText1.text, quests.killText1.text, quests.nameText2.text, quests.killText2.text, quests.experienceText.text };
 
+    // Shown still just before the seconds since the last call have passed, hidden just after.
+    static void AssertShownFor (GameObject shown, float seconds)
+    {
+        Run("wait " + (seconds - 0.1f));
+        Assert.True(shown.activeSelf);
+        Run("wait 0.2");
+        Assert.False(shown.activeSelf);
+    }
+
     static void Run (params string[] commands)
     {
         foreach (string command in commands)
@@ -104,15 +113,10 @@ public class LevelTests
         Assert.Equal(new Vector3(600, 0, 0), game.damageText.transform.position);
         Assert.Equal("Wolf", game.enemySliderIcon.sprite.name);
         Assert.Equal(0.3f, game.enemySlider.fillAmount);
-        Run("wait 4.9");
-        Assert.True(game.enemySliderObje.activeSelf);
-        Run("wait 0.2");
-        Assert.False(game.enemySliderObje.activeSelf);
+        AssertShownFor(game.enemySliderObje, 5);
 
-        Run("call GameManager.SendDamageText 2,0,5 30 1,0,0,1 false 0 100 Bear", "wait 2.9");
-        Assert.True(game.enemySliderObje.activeSelf);
-        Run("wait 0.2");
-        Assert.False(game.enemySliderObje.activeSelf);
+        Run("call GameManager.SendDamageText 2,0,5 30 1,0,0,1 false 0 100 Bear");
+        AssertShownFor(game.enemySliderObje, 3);
     }
 
     [Fact]
@@ -156,10 +160,7 @@ public class LevelTests
         Assert.Equal("30/100", game.healthText.text);
         Assert.Equal("25/100", game.staminaText.text);
         Assert.Equal(0.2f, game.expSlider.fillAmount);
-        Run("wait 2.9");
-        Assert.True(game.collectPanel.activeSelf);
-        Run("wait 0.2");
-        Assert.False(game.collectPanel.activeSelf);
+        AssertShownFor(game.collectPanel, 3);
     }
 
     [Fact]
@@ -278,10 +279,7 @@ public class LevelTests
         Assert.Equal(new[] { "Sheep", "0 / 1", "Chicken", "0 / 3", "1500" }, QuestTexts());
         Assert.False(quests.tick1.activeSelf);
         Assert.Equal(new[] { 3, 0, 0 }, new[] { "Quest", "Killed1", "Killed2" }.Select(PlayerPrefs.GetInt));
-        Run("wait 4.9");
-        Assert.True(quests.completedPanel.activeSelf);
-        Run("wait 0.2");
-        Assert.False(quests.completedPanel.activeSelf);
+        AssertShownFor(quests.completedPanel, 5);
     }
 
     [Fact]
