@@ -91,7 +91,7 @@ public class GameManager : MonoBehaviour
         sounder = GetComponent<AudioSource>();
         AudioListener.volume = PlayerPrefs.GetFloat("Sound");
         soundSlider.value = AudioListener.volume;
-        currentLevel = PlayerPrefs.GetInt("Level");
+        currentLevel = PlayerPrefs.GetInt("Level", 1);
         levelText.text = currentLevel.ToString();
         
         expForLevel = currentLevel * levelExp;

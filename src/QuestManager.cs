@@ -38,7 +38,7 @@ public class QuestManager : MonoBehaviour
 
 	void Start () 
 	{
-		currentQuest = PlayerPrefs.GetInt("Quest");
+		currentQuest = PlayerPrefs.GetInt("Quest", 1);
 		manager = GetComponent<GameManager>();
 		SetCurrentQuest();
 	}	

@@ -46,8 +46,13 @@ public class LevelTests
     }
 
     [Fact]
-    public void LevelStartShowsTheSavedProgress ()
+    public void LevelStartShowsTheSavedProgressOrOnAFirstLaunchLevelOneAndQuestOne ()
     {
+        Start();
+        Assert.Equal("1", game.levelText.text);
+        Assert.Equal(0f, game.expSlider.fillAmount);
+        Assert.Equal(new[] { "Chicken", "0 / 1", "Rabbit", "0 / 1", "500" }, QuestTexts());
+
         Start(("Level", 2), ("CurrentExp", 250), ("Damage", 6), ("MoveSpeed", 5), ("TotalHealth", 2), ("CurrentH", 50),
             ("CurrentS", 5), ("Sound", 0.5f), ("Quest", 3), ("Killed1", 1));
 
