@@ -206,7 +206,7 @@ public class GameManager : MonoBehaviour
                 return damagePool[i];
        }
        
-       GameObject newDmg = Instantiate(damageText) as GameObject;
+       GameObject newDmg = Instantiate(damageText);
        newDmg.transform.SetParent(canvas);
        newDmg.transform.localScale = Vector3.one;
        damagePool.Add(newDmg);
@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
                 return diePool[i];
        }
        
-       GameObject newDmg = Instantiate(dieEffect) as GameObject;
+       GameObject newDmg = Instantiate(dieEffect);
        diePool.Add(newDmg);
 	   return newDmg;
     }
