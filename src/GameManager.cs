@@ -228,9 +228,9 @@ public class GameManager : MonoBehaviour
                 return diePool[i];
        }
        
-       GameObject newDmg = Instantiate(dieEffect);
-       diePool.Add(newDmg);
-	   return newDmg;
+       GameObject newEffect = Instantiate(dieEffect);
+       diePool.Add(newEffect);
+	   return newEffect;
     }
 
     void SetHealthStats()
