@@ -435,7 +435,7 @@ public class GameManager : MonoBehaviour
     public void SetSound(float f)
     {
         AudioListener.volume = f;
-        soundText.text = "%" + (int)(f/1*100);
+        soundText.text = "%" + (int)(f*100);
     }
 
     public void RateMore (string s)
