@@ -23,7 +23,7 @@ public class PanelDrag : MonoBehaviour
 
 	public void Dragging (Transform t)
 	{
-		t.transform.position = Input.mousePosition;
+		t.position = Input.mousePosition;
 		t.SetAsLastSibling();
 	}
 
