@@ -102,10 +102,10 @@ public class QuestManager : MonoBehaviour
 		questPanel.SetActive(true);
 	}
 
-	void SetQuestStats(string nm1, int kll1, string nm2, int kll2)
+	void SetQuestStats(string animal1, int kills1, string animal2, int kills2)
 	{
-		SetQuest1(nm1, kll1);
-		SetQuest2(nm2, kll2);
+		SetQuest1(animal1, kills1);
+		SetQuest2(animal2, kills2);
 		if (currentQuest > 50)
 			experience = 25000;
 		else
@@ -113,11 +113,11 @@ public class QuestManager : MonoBehaviour
 		experienceText.text = experience.ToString();
 	}
 
-	void SetQuest1(string nm, int kll)
+	void SetQuest1(string animal, int kills)
 	{
-		killCount1 = kll;
+		killCount1 = kills;
 		killed1 = PlayerPrefs.GetInt("Killed1");
-		nameText1.text = nm;
+		nameText1.text = animal;
 		killText1.text = killed1+" / "+killCount1;
 		if (killed1 == killCount1)
 		{	
@@ -127,18 +127,18 @@ public class QuestManager : MonoBehaviour
 		}
 		else
 		{
-			name1 = nm;
+			name1 = animal;
 			quest1Finish = false;
 			tick1.SetActive(false);
 		}
-		icon1.sprite = CharacterSprite(nm);
+		icon1.sprite = CharacterSprite(animal);
 	}
 
-	void SetQuest2(string nm, int kll)
+	void SetQuest2(string animal, int kills)
 	{
-		killCount2 = kll;
+		killCount2 = kills;
 		killed2 = PlayerPrefs.GetInt("Killed2");
-		nameText2.text = nm;
+		nameText2.text = animal;
 		killText2.text = killed2+" / "+killCount2;
 		if (killed2 == killCount2)
 		{
@@ -148,11 +148,11 @@ public class QuestManager : MonoBehaviour
 		}
 		else
 		{
-			name2 = nm;
+			name2 = animal;
 			quest2Finish = false;
 			tick2.SetActive(false);
 		}
-		icon2.sprite = CharacterSprite(nm);
+		icon2.sprite = CharacterSprite(animal);
 	}
 
 	public void EnemyDead(string s)
